@@ -33,7 +33,7 @@ namespace Zalbevan.IllustratorPlugin
         {
             // Finds key blocks whose type is ShortcutSetName and captures the following Data line;
             // the text must use \n line endings and tab indentation to match.
-            var pattern = @"(/Key/)(.)*{8}((\n\t){2}(.*))*\n\t(/Type/(ShortcutSetName)){1}\n\t(/Data/)(.*){1}";
+            var pattern = @"(/Key/)(.)*((\n\t){2}(.*))*\n\t(/Type/(ShortcutSetName)){1}\n\t(/Data/)(.*){1}";
             var preferencesText = File.ReadAllText(preferencesFilePath);
             var matches = Regex.Matches(preferencesText, pattern);
 

@@ -9,7 +9,7 @@ namespace Zalbevan.IllustratorPlugin
         /// <summary>
         /// A line counts only if it contains "="; lines without it are ignored.
         /// </summary>
-        private static readonly Regex Linepattern = new Regex(@"^.+=.*$");
+        private static readonly Regex Linepattern = new Regex(@"^.+=.*$", RegexOptions.Multiline);
 
         public Dictionary<string, CommandInfo> ParseShortcutNames(string namesFile)
         {

@@ -52,10 +52,10 @@ namespace Zalbevan.IllustratorPlugin
         };
 
         /// <summary>
-        /// Matches a class block: name, menu text and two CommandKeys lines; the first word of each
-        /// match is taken as the group name.
+        /// Matches a class block: name, menu text, two CommandKeys lines and the commands up to the
+        /// next class; the class's name is taken as the group name.
         /// </summary>
-        static private readonly Regex pluginCommandsRegex = new(@"Class {\s+name: ([A-Za-z0-9]+)\s+MenuText: ([A-Za-z0-9- ]+)\s+CommandKeys: [A-Za-z0-9-]*\s+CommandKeys: [A-Za-z0-9-]*\s+[A-Za-z0-9 -]*?", RegexOptions.IgnoreCase);
+        static private readonly Regex pluginCommandsRegex = new(@"Class {\s+name: ([A-Za-z0-9]+)\s+MenuText: ([A-Za-z0-9- ]+)\s+CommandKeys: [A-Za-z0-9-]*\s+CommandKeys: [A-Za-z0-9-]*\s+[\s\S]*?(?=Class {|$)", RegexOptions.IgnoreCase);
 
         private Dictionary<ShortcutInfo, KeyboardShortcut> shortcutsWithConflictsDict;
 
@@ -77,7 +77,7 @@ namespace Zalbevan.IllustratorPlugin
             {
                 var matchValue = match.Value;
 
-                groupName = Regex.Match(matchValue, @"[A-Za-z0-9]+").Value;
+                groupName = match.Groups[1].Value;
 
                 // Commands in the Tools group are skipped.
                 if (groupName == "Tools")
@@ -85,13 +85,15 @@ namespace Zalbevan.IllustratorPlugin
                     continue;
                 }
 
-                foreach (Match commandMatch in Regex.Matches(RemoveString(matchValue, groupName), @"command[A-Za-z0-9-]+| command = '[\w 0-9]+'|{\s+name[ ]*: [\w 0-9-]+\s+[MenuText]*:*[ ]*[MenuText]*:*[ ]*[\w 0-9-]*\s+defaultKeys: [\w ,0-9]+"))
+                foreach (Match commandMatch in Regex.Matches(RemoveString(matchValue, groupName), @"command[A-Za-z0-9-]+| command = '[\w 0-9]+'|{\s+name[ ]*: (?<name>[\w 0-9-]+)\s+[MenuText]*:*[ ]*[MenuText]*:*[ ]*[\w 0-9-]*\s+defaultKeys: [\w ,=0-9]+"))
                 {
                     var commandRaw = commandMatch.Value;
 
-                    // The first word of the match becomes the command name, with trailing dashes
-                    // and the text "commandKeys" removed.
-                    var commandName = Regex.Match(commandRaw, @"[A-Za-z0-9]+").Value.TrimEnd('-').Replace("commandKeys", "");
+                    // A { name: ... } entry is named by its name value; otherwise the first word of
+                    // the match, with trailing dashes and the text "commandKeys" removed, is the name.
+                    var commandName = commandMatch.Groups["name"].Success
+                        ? commandMatch.Groups["name"].Value
+                        : Regex.Match(commandRaw, @"[A-Za-z0-9]+").Value.TrimEnd('-').Replace("commandKeys", "");
                     // Only the first occurrence of the name is removed, leaving the key data for
                     // TryToAdd.
                     var commandDataRaw = RemoveString(commandRaw, commandName);
@@ -127,10 +129,10 @@ namespace Zalbevan.IllustratorPlugin
 
             KeyboardShortcut keyboardShortcut;
 
-            foreach (Match match in Regex.Matches(commandData, @"((alt = [1]+)|(command = [1]+)|(shift = [1]+)|(keyCode = [-0-9]+))"))
+            foreach (Match match in Regex.Matches(commandData, @"((alt = [0-9]+)|(command = [1]+)|(shift = [1]+)|(keyCode = [-0-9]+))"))
             {
                 var matchValue = match.Value.Split('=', StringSplitOptions.None);
-                var matchKey = matchValue[0];
+                var matchKey = matchValue[0].Trim();
                 var matchValueInt = matchValue[1];
 
                 switch (matchKey)
