@@ -47,7 +47,7 @@ namespace Zalbevan.IllustratorPlugin
         }
 
         /// <summary>
-        /// Keeps only the text after the last dot, e.g. "Foo.Bar.jsx" gives "jsx" once the prefix
+        /// Keeps the text before the last dot, e.g. "Foo.Bar.jsx" gives "Foo.Bar" once the prefix
         /// is gone.
         /// </summary>
         private static string GetScriptName(string scriptName)
@@ -56,7 +56,7 @@ namespace Zalbevan.IllustratorPlugin
             var startIndex = scriptName.LastIndexOf('.');
 
             return startIndex >= 0
-                ? scriptName.Substring(startIndex).TrimStart(PathSeparator)
+                ? scriptName.Substring(0, startIndex)
                 : scriptName;
         }
 

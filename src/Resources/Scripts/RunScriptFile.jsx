@@ -1,0 +1,1 @@
+$.evalFile(new File("%parameter%"));
