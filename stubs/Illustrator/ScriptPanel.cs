@@ -67,33 +67,34 @@ namespace Illustrator
 
         private void Serve()
         {
-            while (true)
+            while (this.listener.IsListening)
             {
-                HttpListenerContext context;
                 try
                 {
-                    context = this.listener.GetContext();
+                    this.Answer(this.listener.GetContext());
                 }
                 catch (Exception)
                 {
-                    // Closed by Dispose.
-                    return;
+                    // Closed by Dispose, or the plug-in went away before the answer.
                 }
-
-                string answer;
-                try
-                {
-                    answer = this.engine.Evaluate(new StreamReader(context.Request.InputStream).ReadToEnd()).ToString();
-                }
-                catch (Exception e)
-                {
-                    answer = "ERROR " + e.Message;
-                }
-
-                context.Response.KeepAlive = false;
-                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(answer));
-                context.Response.Close();
             }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            string answer;
+            try
+            {
+                answer = this.engine.Evaluate(new StreamReader(context.Request.InputStream).ReadToEnd()).ToString();
+            }
+            catch (Exception e)
+            {
+                answer = "ERROR " + e.Message;
+            }
+
+            context.Response.KeepAlive = false;
+            context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(answer));
+            context.Response.Close();
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Zalbevan.IllustratorPlugin.Tests
 
     public class ScriptsTests
     {
-        private const string Document = """
+        public const string Document = """
             { "brushes": [{ "name": "Charcoal" }, { "name": "Arrow" }],
               "graphicStyles": [{ "name": "Shadow", "group": "typeEffects" }, { "name": "Rounded", "group": "customStyles" }, { "name": "Bold", "group": "typeEffects" }],
               "views": [{ "zoom": 1, "centerPoint": [0, 0] }],

@@ -1,0 +1,1 @@
+app.activeDocument.activeView.zoom *= Math.pow(1.25, %parameter%);

@@ -1,0 +1,1 @@
+app.activeDocument.activeView.zoom *= Math.pow(1.05, %parameter%);
