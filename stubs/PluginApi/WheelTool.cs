@@ -49,12 +49,9 @@ namespace Zalbevan.Devices.Zalbevan2Devices
         protected WheelTool(string templateDisplayName, string description)
         {
             this.TemplateDisplayName = templateDisplayName;
-            this.Description = description;
         }
 
         public string TemplateDisplayName { get; }
-
-        public string Description { get; }
 
         public bool LockOnStart { get; set; }
 

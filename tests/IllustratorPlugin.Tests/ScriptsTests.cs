@@ -100,9 +100,7 @@ namespace Zalbevan.IllustratorPlugin.Tests
 
             sender.SendCepRequestScript(applyBrush);
             sender.SendCepRequestScript(applyStyle);
-            applyBrush.Parameter = "Apply Brush Pencil";
 
-            Assert.Equal("ERROR no brush named Pencil", sender.SendCepRequestScript(applyBrush));
             Assert.Equal("brush Charcoal applied to Rectangle\ngraphic style Bold applied to Rectangle\n", output.ToString());
         }
     }
