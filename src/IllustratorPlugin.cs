@@ -1,5 +1,6 @@
 namespace Zalbevan.IllustratorPlugin
 {
+    using System.Web;
     using Zalbevan.IllustratorPlugin.ShortcutActions;
 
     /// <summary>
@@ -26,8 +27,9 @@ namespace Zalbevan.IllustratorPlugin
             this.RegisterAction(new ScriptCommand("MenuCommands", "ExecuteMenuCommand", menuCommandsManager.GetPluginActionParameters, scriptsManager, scriptsSender));
             this.RegisterAction(new ScriptCommand("Brushes", "ApplyBrush", scriptsManager.GetBrushActionParameters, scriptsManager, scriptsSender));
             this.RegisterAction(new ScriptCommand("GraphicStyles", "ApplyStyle", scriptsManager.GetStyleActionParameters, scriptsManager, scriptsSender));
-            // A folder script's body is the path of its file, which the embedded script runs.
-            this.RegisterAction(new ScriptCommand("Scripts", "RunScriptFile", scriptsManager.GetIllustratorsDefaultScriptsActionParameters, scriptsManager, scriptsSender, name => scriptsManager.GetScript(name).ScriptBody));
+            // A folder script's body is the path of its file, which the embedded script runs; the
+            // path is escaped for the script's string literal, so its backslashes reach it unchanged.
+            this.RegisterAction(new ScriptCommand("Scripts", "RunScriptFile", scriptsManager.GetIllustratorsDefaultScriptsActionParameters, scriptsManager, scriptsSender, name => HttpUtility.JavaScriptStringEncode(scriptsManager.GetScript(name).ScriptBody)));
             this.RegisterAction(new SlidersAdjustment(scriptsManager, scriptsSender));
         }
     }

@@ -95,15 +95,15 @@ namespace Zalbevan.IllustratorPlugin
                     return null;
                 default:
                     {
-                        // Only *.js files are listed; the stored body is a path with ".js"
-                        // replaced by ".jsx", not file content.
+                        // Only *.js files are listed; the stored body is the listed file's path,
+                        // not its content.
                         var scriptPaths = Directory.GetFiles(this.scriptsLocation, "*.js");
                         var result = new ScriptsCollection();
 
                         for (int i = 0; i < scriptPaths.Length; i += 1)
                         {
                             var scriptName = GetScriptName(Path.GetFileName(scriptPaths[i]));
-                            var scriptBody = Path.Combine(this.scriptsLocation, scriptName).Replace(".js", ".jsx");
+                            var scriptBody = scriptPaths[i];
 
                             result.Add(new Script(scriptName, scriptBody));
                         }

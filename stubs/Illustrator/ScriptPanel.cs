@@ -13,8 +13,8 @@ namespace Illustrator
     public sealed class ScriptPanel : IDisposable
     {
         /// <summary>
-        /// Only the members of app (and the $ and File of a script-file run) that the plug-in's
-        /// scripts use; the document is in doc.
+        /// Only the members of app (and the $ and File of a script-file run, which runs the file's
+        /// statements here) that the plug-in's scripts use; the document is in doc.
         /// </summary>
         private const string Prelude = """
             function named(list, kind) {
@@ -47,7 +47,13 @@ namespace Illustrator
               },
               executeMenuCommand: name => print(`menu command executed: ${name}`),
             };
-            var $ = { evalFile: file => print(`script file run: ${file.fsName}`) };
+            var $ = {
+              evalFile: file => {
+                const statements = readFile(file.fsName);
+                print(`script file run: ${file.fsName}`);
+                return (0, eval)(statements);
+              },
+            };
             function File(path) { this.fsName = path; }
             """;
 
@@ -57,6 +63,7 @@ namespace Illustrator
         public ScriptPanel(string address, string documentPath, TextWriter output)
         {
             this.engine.SetValue("print", new Action<string>(output.WriteLine));
+            this.engine.SetValue("readFile", new Func<string, string>(File.ReadAllText));
             this.engine.Execute("var doc = " + File.ReadAllText(documentPath) + ";\n" + Prelude);
             this.listener.Prefixes.Add(address);
             this.listener.Start();

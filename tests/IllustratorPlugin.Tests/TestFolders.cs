@@ -19,7 +19,8 @@ namespace Zalbevan.IllustratorPlugin.Tests
         public TestFolders()
         {
             Environment.SetEnvironmentVariable("APPDATA", Path.Combine(this.root, "AppData"));
-            Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(this.root, "ProgramFiles"));
+            // A backslash, as in the plug-in's own system's paths, which a script must receive unchanged.
+            Environment.SetEnvironmentVariable("ProgramFiles", Path.Combine(this.root, "Program\\Files"));
         }
 
         public FileSystemManager FileSystem { get; } = new FileSystemManager();

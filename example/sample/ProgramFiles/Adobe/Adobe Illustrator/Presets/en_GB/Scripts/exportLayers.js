@@ -1,1 +1,1 @@
-app.activeDocument.layers;
+app.executeMenuCommand("export");
