@@ -1,7 +1,7 @@
 // The device host's part, played on the command line: starts the Illustrator stand-in on the sample
 // document, loads the plug-in through the host-API stand-in, prints every action, then runs the device
 // events read from standard input, one a line:
-//   run ACTION PARAMETER | touch TOOL DX DY | turn TOOL CLICKS [fn] | draw TOOL
+//   run ACTION PARAMETER | touch TOOL DX DY | turn TOOL CLICKS [fn] | start TOOL
 using System;
 using System.IO;
 using System.Linq;
@@ -43,8 +43,8 @@ for (string line; (line = Console.ReadLine()) != null; WaitForScripts())
             var turn = words[2].Split(' ');
             tool.Turn(new DeviceEncoderEvent(int.Parse(turn[0]), turn.ElementAtOrDefault(1) == "fn"));
             break;
-        case "draw":
-            tool.Draw();
+        case "start":
+            tool.Start();
             break;
     }
 }

@@ -57,6 +57,11 @@ namespace Zalbevan.Devices.Zalbevan2Devices
 
         public Plugin Plugin { get; internal set; }
 
+        /// <summary>
+        /// What the host does when it starts the tool.
+        /// </summary>
+        public void Start() => this.OnStart();
+
         public void Touch(DeviceTouchEvent deviceTouchEvent) => this.OnTouchEvent(deviceTouchEvent);
 
         public void Turn(DeviceEncoderEvent deviceEncoderEvent) => this.OnEncoderEvent(deviceEncoderEvent);
