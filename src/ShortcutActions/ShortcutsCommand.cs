@@ -16,7 +16,19 @@ namespace Zalbevan.IllustratorPlugin.ShortcutActions
 
         public override PluginActionParameter[] GetParameters() => this.shortcutsManager.GetPluginActionParameters();
 
-        protected override void Run(string actionParameter, int value) =>
-            this.Plugin.SendKeyboardShortcut(this.shortcutsManager.GetKeyboardShortcut(actionParameter));
+        /// <summary>
+        /// Sends nothing, with a warning, for a name that has no shortcut.
+        /// </summary>
+        protected override void Run(string actionParameter, int value)
+        {
+            var keyboardShortcut = this.shortcutsManager.GetKeyboardShortcut(actionParameter);
+            if (keyboardShortcut is null)
+            {
+                Tracer.Warning("No keyboard shortcut for " + actionParameter);
+                return;
+            }
+
+            this.Plugin.SendKeyboardShortcut(keyboardShortcut);
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Zalbevan.IllustratorPlugin.Tests
 
         public PluginTests()
         {
-            TestFolders.Write(Path.Combine(this.folders.FileSystem.DefaultScriptsFolder, "HelloWorld.js"), "alert(1);");
+            TestFolders.Write(Path.Combine(this.folders.FileSystem.DefaultScriptsFolder, "HelloWorld.js"), "app.executeMenuCommand('selectall');");
             this.illustrator = ScriptsTests.StartIllustrator(ScriptsTests.Document, this.output);
             Console.SetOut(this.output);
             this.host = new PluginHost(typeof(ScriptPanelClient).Assembly);
@@ -43,7 +43,7 @@ namespace Zalbevan.IllustratorPlugin.Tests
             Assert.All(actions.Take(5), a => Assert.NotEmpty(a.GetParameters()));
             foreach (var tool in this.host.WheelTools.OrderBy(t => t.TemplateDisplayName))
             {
-                tool.Draw();
+                tool.Start();
             }
 
             Assert.Equal(
@@ -56,14 +56,23 @@ namespace Zalbevan.IllustratorPlugin.Tests
         [InlineData("MenuCommands", "group", "menu command executed: group")]
         [InlineData("Brushes", "Apply Brush Charcoal", "brush Charcoal applied to Rectangle")]
         [InlineData("GraphicStyles", "typeEffects|Apply Style Bold", "graphic style Bold applied to Rectangle")]
-        [InlineData("Scripts", "HelloWorld", "script file run: {0}/HelloWorld")]
-        public void RunningAListedActionHasIllustratorDoIt(string action, string parameter, string effect)
+        [InlineData("Scripts", "HelloWorld", "script file run: {0}/HelloWorld.js", "menu command executed: selectall")]
+        public void RunningAListedActionHasIllustratorDoIt(string action, string parameter, params string[] effects)
         {
             Assert.Contains(this.host.Plugin.Actions.Single(a => a.Name == action).GetParameters(), p => p.Name == parameter);
 
             this.host.Plugin.ExecuteAction(action, parameter, 0);
 
-            Assert.Equal(string.Format(effect, this.folders.FileSystem.DefaultScriptsFolder), this.output.Next());
+            Assert.All(effects, effect => Assert.Equal(string.Format(effect, this.folders.FileSystem.DefaultScriptsFolder), this.output.Next()));
+        }
+
+        [Fact]
+        public void AnUnknownShortcutSendsNothing()
+        {
+            this.host.Plugin.ExecuteAction("Shortcuts", "noSuchShortcut", 0);
+            this.host.Plugin.ExecuteAction("Shortcuts", "new", 0);
+
+            Assert.Equal("keyboard shortcut sent to the application: Control+n", this.output.Next());
         }
 
         [Theory]
