@@ -18,7 +18,7 @@ namespace Zalbevan.IllustratorPlugin
         }
 
         /// <summary>
-        /// Missing file falls back to bundled defaults; any read or parse error returns null.
+        /// A missing file, or any read or parse error, falls back to the bundled defaults.
         /// </summary>
         public Dictionary<ShortcutInfo, KeyboardShortcut> ReadShortcutsFile(string filePath)
         {
@@ -38,7 +38,7 @@ namespace Zalbevan.IllustratorPlugin
             catch (Exception ex)
             {
                 Tracer.Error(ex, "Could not read shortcut file.");
-                shortcutsInfo = null;
+                shortcutsInfo = ReadShortcutsFileFromResources();
             }
 
             return shortcutsInfo;

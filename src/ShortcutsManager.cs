@@ -84,7 +84,7 @@ namespace Zalbevan.IllustratorPlugin
                          { "Save_Opened", ("Opened", "Save as Illustrator File") },
                          { "Save As_Opened", ("Opened", "Save As ...") },
                          { "Save As (copy)_Opened", ("Opened", "Save As (copy) ...") },
-                         { "Save A Copy_Opened", ("Opened", "Save As ...") },
+                         { "Save A Copy_Opened", ("Opened", "Save A Copy ...") },
                          { "Start First + Arrow Key (1)_Blend", ("General", "Go to starting object") },
                          { "Start First + Arrow Key (2)_Blend", ("General", "Go to ending object") },
                          { "Outline_View", ("View", "Outline Mode") },

@@ -224,13 +224,14 @@ namespace Zalbevan.IllustratorPlugin
         }
 
         /// <summary>
-        /// Both 55 and 57 give Win; any value not listed throws.
+        /// An alt flag of 1 gives Alt; both 55 and 57 give Win; any value not listed throws.
         /// </summary>
         static ModifierKey GetModifier(int interger)
         {
             return interger switch
             {
                 0 => ModifierKey.None,
+                1 => ModifierKey.Alt,
                 8 => ModifierKey.Menu,
                 55 => ModifierKey.Win,
                 54 => ModifierKey.Control,

@@ -48,6 +48,8 @@ namespace Zalbevan.IllustratorPlugin.Tests
                     "Opened|Close|Control+w",
                     "Opened|Deselect All|Escape",
                     "Opened|Nudge Left|Left",
+                    "Opened|Save A Copy ...|Alt+s",
+                    "Opened|Save As ...|Control+s",
                     "select menu|All|Control+A",
                 },
                 Listed(manager));
@@ -66,11 +68,26 @@ namespace Zalbevan.IllustratorPlugin.Tests
                 ("copyArt", "keyCode = 67, command = 1, alt = 54"),
                 ("pasteArt", "keyCode = 86, command = 1, alt = 54"),
                 ("fitAll", "keyCode = 1, command = 1, alt = 56"),
+                ("cutArt", "keyCode = 88, command = 1, alt = 1"),
                 ("resetZoom", "keyCode = 1, command = 11, alt = 56")));
 
             var manager = Load(fileSystem, new List<string> { "pasteart" });
 
-            Assert.Equal(new[] { "Edit|Copy Art|Control+c", "Edit|Fit All|Alt+0" }, Listed(manager));
+            Assert.Equal(new[] { "Edit|Copy Art|Control+c", "Edit|Cut Art|Alt+x", "Edit|Fit All|Alt+0" }, Listed(manager));
+        }
+
+        [Fact]
+        public void ASavedSetThatCannotBeParsedListsTheBundledDefaults()
+        {
+            using var folders = new TestFolders();
+            var fileSystem = folders.FileSystem;
+            TestFolders.Write(fileSystem.PreferencesFilePath, Preferences("current", "4d7920536574"));
+            TestFolders.Write(fileSystem.SettingsFolderPath + "My Set.kys", TestFolders.ShortcutClass("Edit", ("copyArt", "keyCode = 67, command = 1, alt = 2")));
+
+            var manager = Load(fileSystem);
+
+            Assert.Contains("file menu|New...|Control+n", Listed(manager));
+            Assert.Null(manager.GetKeyboardShortcut("copyArt"));
         }
 
         [Fact]
