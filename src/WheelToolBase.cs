@@ -37,6 +37,7 @@ namespace Zalbevan.IllustratorPlugin
             this.adjustmentParameterZ = adjustmentParameterZ;
             this.imagePath = imagePath;
             this.addDisplayNameToImage = addDisplayNameToImage;
+            this.touchStartAction = this.AdjustmentCategory;
             // LockOnStart is set for every wheel tool.
             this.LockOnStart = true;
         }
@@ -97,7 +98,7 @@ namespace Zalbevan.IllustratorPlugin
                 diffBytes[3] = byteArrayY[1];
                 diffBytes[2] = byteArrayY[0];
 
-                Tracer.Trace($"Received touch event: X: {deviceTouchEvent.DeltaX}, Y: {-deviceTouchEvent.DeltaY}. Calculated bytes: {diffBytes}");
+                Tracer.Trace($"Received touch event: X: {deviceTouchEvent.DeltaX}, Y: {-deviceTouchEvent.DeltaY}. Calculated bytes: {BitConverter.ToString(diffBytes)}");
                 this.ExecuteAction(this.AdjustmentCategory, this.adjustmentParameter, BitConverter.ToInt32(diffBytes, 0));
             }
         }

@@ -76,14 +76,15 @@ namespace Zalbevan.IllustratorPlugin.Tests
         }
 
         [Theory]
-        [InlineData("~PanZoom", "view moved to 3, -4", "view zoomed to 1.5625", "view zoomed to 1.640625")]
-        [InlineData("~FillColor", "fill colour of Rectangle changed to 0, 4, 0", "fill colour of Rectangle changed to 0, 4, 20", "fill colour of Rectangle changed to 0, 4, 21")]
-        [InlineData("~StrokeColor", "stroke colour of Rectangle changed to 0, 4, 0", "stroke colour of Rectangle changed to 0, 4, 20", "stroke colour of Rectangle changed to 0, 4, 21")]
-        public void WheelToolsSwipeAndTurnTheDial(string tool, string swiped, string turned, string turnedWithFn)
+        [InlineData("~PanZoom", "view moved to 0, 0", "view moved to 3, -4", "view zoomed to 1.5625", "view zoomed to 1.640625")]
+        [InlineData("~FillColor", "fill colour of Rectangle changed to 0, 0, 0", "fill colour of Rectangle changed to 0, 4, 0", "fill colour of Rectangle changed to 0, 4, 20", "fill colour of Rectangle changed to 0, 4, 21")]
+        [InlineData("~StrokeColor", "stroke colour of Rectangle changed to 0, 0, 0", "stroke colour of Rectangle changed to 0, 4, 0", "stroke colour of Rectangle changed to 0, 4, 20", "stroke colour of Rectangle changed to 0, 4, 21")]
+        public void WheelToolsSwipeAndTurnTheDial(string tool, string started, string swiped, string turned, string turnedWithFn)
         {
             var wheelTool = this.host.WheelTools.Single(t => t.TemplateDisplayName == tool);
 
             wheelTool.Touch(new DeviceTouchEvent(DeviceTouchEventType.BeginSwipe, 0, 0));
+            Assert.Equal(started, this.output.Next());
             wheelTool.Touch(new DeviceTouchEvent(DeviceTouchEventType.UpdateSwipe, -3, -4));
             Assert.Equal(swiped, this.output.Next());
             wheelTool.Turn(new DeviceEncoderEvent(2, false));
