@@ -12,7 +12,7 @@ namespace Zalbevan.IllustratorPlugin
     public class MenuCommandsReader : IMenuCommandsReader
     {
         private const string MenuCommandsResources = "Zalbevan.IllustratorPlugin.Resources.Commands.txt";
-        private const string MissingCpmmandsResources = "Missing commands resources file";
+        private const string MissingCommandsResources = "Missing commands resources file";
         private const char StringSplitSeparator = '|';
 
         public Dictionary<string, CommandInfo> ReadMenuCommandsFromResources()
@@ -20,8 +20,8 @@ namespace Zalbevan.IllustratorPlugin
             var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(MenuCommandsResources);
             if (stream == null)
             {
-                Tracer.Error(MissingCpmmandsResources);
-                throw new Exception(MissingCpmmandsResources);
+                Tracer.Error(MissingCommandsResources);
+                throw new Exception(MissingCommandsResources);
             }
 
             var result = new Dictionary<string, CommandInfo>();
@@ -30,7 +30,7 @@ namespace Zalbevan.IllustratorPlugin
                 // Each line needs at least five fields; a shorter line throws
                 // IndexOutOfRangeException, and a repeated name throws on Add, aborting the whole
                 // read.
-                while ((string)sr.ReadLine() is var line && line != null)
+                while (sr.ReadLine() is var line && line != null)
                 {
                     var lineValues = line.Split(StringSplitSeparator);
                     var name = lineValues[0];
