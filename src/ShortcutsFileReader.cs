@@ -50,11 +50,11 @@ namespace Zalbevan.IllustratorPlugin
         public Dictionary<ShortcutInfo, KeyboardShortcut> ReadShortcutsFileFromResources()
         {
             Tracer.Trace("Reading default shortcuts set from resources.");
-            var shortcutsBuffet = AssemblyExtensions.ReadTextFile(
+            var shortcutsFileContent = AssemblyExtensions.ReadTextFile(
                 Assembly.GetExecutingAssembly(),
                 IllustratorShortcutsResourcesFileName);
 
-            return this.shortcutsParser.ParseShortcuts(shortcutsBuffet);
+            return this.shortcutsParser.ParseShortcuts(shortcutsFileContent);
         }
     }
 }
