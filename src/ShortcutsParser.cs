@@ -104,15 +104,15 @@ namespace Zalbevan.IllustratorPlugin
 
             // Deferred entries are added only when no entry already in the table has an equal key
             // combination.
-            foreach (var wrongCommand in shortcutsWithConflictsDict)
+            foreach (var conflictingCommand in shortcutsWithConflictsDict)
             {
-                if (shortcutsDict.Any(a => ShortcutsAreEqual(a.Value, wrongCommand.Value)))
+                if (shortcutsDict.Any(a => ShortcutsAreEqual(a.Value, conflictingCommand.Value)))
                 {
                     continue;
                 }
 
                 // Add throws if a ShortcutInfo with the same reference is already a key.
-                shortcutsDict.Add(wrongCommand.Key, wrongCommand.Value);
+                shortcutsDict.Add(conflictingCommand.Key, conflictingCommand.Value);
             }
 
             return shortcutsDict;
@@ -121,7 +121,7 @@ namespace Zalbevan.IllustratorPlugin
         /// <summary>
         /// Reads keyCode, alt and command values from the data; shift is matched but ignored.
         /// </summary>
-        private void TryToAdd(ShortcutInfo commandInfo, string commandData)
+        private void TryToAdd(ShortcutInfo shortcutInfo, string commandData)
         {
             int alt = 0, ctrl = 0;
 
@@ -131,22 +131,22 @@ namespace Zalbevan.IllustratorPlugin
 
             foreach (Match match in Regex.Matches(commandData, @"((alt = [0-9]+)|(command = [1]+)|(shift = [1]+)|(keyCode = [-0-9]+))"))
             {
-                var matchValue = match.Value.Split('=', StringSplitOptions.None);
-                var matchKey = matchValue[0].Trim();
-                var matchValueInt = matchValue[1];
+                var keyAndValue = match.Value.Split('=', StringSplitOptions.None);
+                var matchKey = keyAndValue[0].Trim();
+                var matchValue = keyAndValue[1];
 
                 switch (matchKey)
                 {
                     case "keyCode":
                         // int.Parse allows spaces around the digits, so the space left by
                         // splitting on "=" still parses.
-                        keyCode = int.Parse(matchValueInt);
+                        keyCode = int.Parse(matchValue);
                         break;
                     case "alt":
-                        alt = int.Parse(matchValueInt);
+                        alt = int.Parse(matchValue);
                         break;
                     case "command":
-                        ctrl = int.Parse(matchValueInt);
+                        ctrl = int.Parse(matchValue);
                         break;
                 }
             }
@@ -163,11 +163,11 @@ namespace Zalbevan.IllustratorPlugin
             // are merged after parsing.
             if (keyCode != ctrl)
             {
-                this.shortcutsWithConflictsDict.Add(commandInfo, keyboardShortcut);
+                this.shortcutsWithConflictsDict.Add(shortcutInfo, keyboardShortcut);
                 return;
             }
 
-            shortcutsDict.Add(commandInfo, keyboardShortcut);
+            shortcutsDict.Add(shortcutInfo, keyboardShortcut);
         }
 
         private static KeyboardShortcut CreateKeyboardShortcut(int keyCode, int modifierKeyCode)
@@ -226,9 +226,9 @@ namespace Zalbevan.IllustratorPlugin
         /// <summary>
         /// An alt flag of 1 gives Alt; both 55 and 57 give Win; any value not listed throws.
         /// </summary>
-        static ModifierKey GetModifier(int interger)
+        static ModifierKey GetModifier(int modifierKeyCode)
         {
-            return interger switch
+            return modifierKeyCode switch
             {
                 0 => ModifierKey.None,
                 1 => ModifierKey.Alt,
