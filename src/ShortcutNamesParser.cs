@@ -9,7 +9,7 @@ namespace Zalbevan.IllustratorPlugin
         /// <summary>
         /// A line counts only if it contains "="; lines without it are ignored.
         /// </summary>
-        private static readonly Regex Linepattern = new Regex(@"^.+=.*$", RegexOptions.Multiline);
+        private static readonly Regex LinePattern = new Regex(@"^.+=.*$", RegexOptions.Multiline);
 
         public Dictionary<string, CommandInfo> ParseShortcutNames(string namesFile)
         {
@@ -17,7 +17,7 @@ namespace Zalbevan.IllustratorPlugin
             // earlier one.
             var shortcutNames = new Dictionary<string, CommandInfo>(StringComparer.OrdinalIgnoreCase);
 
-            var lines = Linepattern.Matches(namesFile);
+            var lines = LinePattern.Matches(namesFile);
 
             foreach (var line in lines)
             {

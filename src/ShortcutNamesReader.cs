@@ -44,7 +44,7 @@ namespace Zalbevan.IllustratorPlugin
             if (!File.Exists(shortcutNamesFilePath))
             {
                 Tracer.Warning(FileNotFound + shortcutNamesFilePath);
-                return GetShortcutNamesFilefromResources();
+                return GetShortcutNamesFileFromResources();
             }
 
             try
@@ -54,11 +54,11 @@ namespace Zalbevan.IllustratorPlugin
             catch (Exception ex)
             {
                 Tracer.Error(ex, ErrorReadingFromFile);
-                return GetShortcutNamesFilefromResources();
+                return GetShortcutNamesFileFromResources();
             }
         }
 
-        private static string GetShortcutNamesFilefromResources()
+        private static string GetShortcutNamesFileFromResources()
         {
             Tracer.Trace(ReadingFromResourcesMessage);
             return AssemblyExtensions.ReadTextFile(Assembly.GetExecutingAssembly(), ShortcutNamesFileResourcesPath);
