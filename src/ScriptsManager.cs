@@ -9,7 +9,7 @@ namespace Zalbevan.IllustratorPlugin
     {
         private const string ScriptsFolderName = "Scripts";
         private readonly ScriptsCollection scriptsCollection;
-        private readonly PluginActionParameter[] menuActionsParameters;
+        private readonly PluginActionParameter[] defaultScriptsActionParameters;
         private readonly IScriptsActionParametersManager scriptsActionParametersManager;
 
         public PluginActionParameter[] GetBrushActionParameters()
@@ -25,7 +25,7 @@ namespace Zalbevan.IllustratorPlugin
         public PluginActionParameter[] GetIllustratorsDefaultScriptsActionParameters()
         {
             // Null when no folder scripts were found, so an empty array is returned instead.
-            return this.menuActionsParameters ?? new PluginActionParameter[0];
+            return this.defaultScriptsActionParameters ?? new PluginActionParameter[0];
         }
 
         public Script GetScript(string scriptName)
@@ -46,7 +46,7 @@ namespace Zalbevan.IllustratorPlugin
             {
                 // Folder scripts all go under the Scripts group, with names split into words for
                 // display.
-                this.menuActionsParameters = scriptsFromFolder
+                this.defaultScriptsActionParameters = scriptsFromFolder
                     .Select(script => new
                     {
                         script,
@@ -68,7 +68,7 @@ namespace Zalbevan.IllustratorPlugin
 
                 // Must run before the array is exposed; it mutates the same PluginActionParameter
                 // objects in place.
-                this.SetMenuActionsNamesAndGroupsFromSettings(this.menuActionsParameters);
+                this.SetDefaultScriptsNamesAndGroupsFromSettings(this.defaultScriptsActionParameters);
                 // The collection combines embedded and folder scripts; on failure to find the
                 // folder only embedded scripts are available.
                 this.scriptsCollection = embeddedScripts + scriptsFromFolder;
@@ -82,7 +82,7 @@ namespace Zalbevan.IllustratorPlugin
         /// <summary>
         /// Replaces display name and group for known script names with localized strings.
         /// </summary>
-        private void SetMenuActionsNamesAndGroupsFromSettings(PluginActionParameter[] menuActionsParameters)
+        private void SetDefaultScriptsNamesAndGroupsFromSettings(PluginActionParameter[] defaultScriptsActionParameters)
         {
             var settingsDictionary = new System.Collections.Generic.Dictionary<string, (string groupName, string displayName)>
             {
@@ -94,7 +94,7 @@ namespace Zalbevan.IllustratorPlugin
 
             foreach (var (name, (groupName, displayName)) in settingsDictionary)
             {
-                foreach (var action in menuActionsParameters.Where(a => a.Name == name).ToList())
+                foreach (var action in defaultScriptsActionParameters.Where(a => a.Name == name).ToList())
                 {
                     action.GroupName = groupName;
                     action.DisplayName = displayName;
