@@ -7,7 +7,7 @@ namespace Zalbevan.IllustratorPlugin
 
     public class ScriptsReader : IScriptsReader
     {
-        private const string DefaultScriptPath = "Default scripts folder not exist";
+        private const string DefaultScriptsFolderNotFound = "Default scripts folder not exist";
         private const string ResourceNamePrefix = "Zalbevan.IllustratorPlugin.Resources.Scripts.";
         private const string JsxExtension = ".jsx";
         private const char PathSeparator = '.';
@@ -91,7 +91,7 @@ namespace Zalbevan.IllustratorPlugin
             switch (this.scriptsLocation)
             {
                 case var sl when !Directory.Exists(sl):
-                    Tracer.Error(DefaultScriptPath);
+                    Tracer.Error(DefaultScriptsFolderNotFound);
                     return null;
                 default:
                     {
