@@ -39,7 +39,6 @@ namespace Zalbevan.IllustratorPlugin
 
             var propertyName = string.Empty;
             var propertyValue = string.Empty;
-            var shortcutsFilePath = string.Empty;
             foreach (var m in matches)
             {
                 var match = m.ToString();
@@ -54,8 +53,7 @@ namespace Zalbevan.IllustratorPlugin
                 // first localization folder holding a shortcuts-set file.
                 if (string.Equals(propertyName, "hash"))
                 {
-                    shortcutsFilePath = this.GetLocalizedFolderName();
-                    return shortcutsFilePath;
+                    return this.GetLocalizedShortcutsSetFilePath();
                 }
 
                 // The Data value is hex-encoded text, e.g. "4142" decodes to "AB", which becomes
@@ -66,9 +64,7 @@ namespace Zalbevan.IllustratorPlugin
                 // null rather than trying later matches.
                 try
                 {
-                    shortcutsFilePath = this.fileSystemManager.SettingsFolderPath + this.HexStringToAscii(propertyValue) + this.fileSystemManager.ShortcutsSetFilenameExtension;
-
-                    return shortcutsFilePath;
+                    return this.fileSystemManager.SettingsFolderPath + this.HexStringToAscii(propertyValue) + this.fileSystemManager.ShortcutsSetFilenameExtension;
                 }
                 catch (Exception e)
                 {
@@ -100,16 +96,14 @@ namespace Zalbevan.IllustratorPlugin
         /// Folder order follows the file system, so which language file wins is not fixed; returns
         /// null if none has the extension.
         /// </summary>
-        private string GetLocalizedFolderName()
+        private string GetLocalizedShortcutsSetFilePath()
         {
             var localizationsDirectory = new DirectoryInfo(this.fileSystemManager.LocalizationDirectory);
-            var preferenceLanguageFileName = localizationsDirectory.GetDirectories()
+            return localizationsDirectory.GetDirectories()
                 .Select(this.GetLanguageFile)
                 .Where(f => f is not null)
                 .Select(f => f.FullName)
                 .FirstOrDefault();
-
-            return preferenceLanguageFileName;
         }
 
         private FileInfo GetLanguageFile(DirectoryInfo localizationDirectory)
