@@ -19,9 +19,7 @@ namespace Zalbevan.IllustratorPlugin
         {
             // Every script is prefixed so the running app sees app.isScript set before the body
             // runs.
-            var isScript = "app.isScript=true;" + script;
-
-            return sendCepScriptFunc.Invoke(isScript);
+            return sendCepScriptFunc.Invoke("app.isScript=true;" + script);
         }
 
         /// <summary>
