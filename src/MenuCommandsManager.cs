@@ -25,11 +25,10 @@ namespace Zalbevan.IllustratorPlugin
             // The steps must run in this order. Filtering before translation keeps a removed
             // command from being renamed, and translation before building the parameters makes the
             // final names and groups the ones that get sorted.
-            var commands = default(Dictionary<String, CommandInfo>);
             var actionParameters = new List<PluginActionParameter>();
 
             // Read from resources
-            commands = menuCommandsReader.ReadMenuCommandsFromResources();
+            var commands = menuCommandsReader.ReadMenuCommandsFromResources();
 
             // Filter out commands that will never be executed
             commands = this.FilterOutCommands(commands);
