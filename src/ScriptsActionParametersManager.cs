@@ -33,19 +33,19 @@ namespace Zalbevan.IllustratorPlugin
                     .Select(
                         s => new
                         {
-                            splitedData = s,
+                            splitData = s,
                             displayName = s.scriptResultSplit[1].Replace(ApplyStylePrefix, string.Empty).Replace("Customs/", string.Empty).Replace("Adobes/", "Adobe's "),
                         })
                     .Select(
                         s => new
                         {
-                            s.splitedData,
+                            s.splitData,
                             s.displayName,
-                            groupName = s.splitedData.scriptResultSplit[0].SplitWords().Split(' ')[0].FirstCharToUpper(),
+                            groupName = s.splitData.scriptResultSplit[0].SplitWords().Split(' ')[0].FirstCharToUpper(),
                         })
                     .Select(
                         s => new PluginActionParameter(
-                            name: s.splitedData.scriptResult,
+                            name: s.splitData.scriptResult,
                             displayName: s.displayName,
                             s.groupName))
                     .OrderBy(a => a.GroupName + a.DisplayName)
